@@ -26,7 +26,7 @@ public class RuleTests : Play
             Run("frames 60");
 
             Unit[] line = Row(7);
-            Assert.Equal(Mathf.Min(Mathf.Min(level - 1 - gifts, 4), 6), line.Count(u => u.type == Unit.Type.BallGif));
+            Assert.Equal(System.Math.Max(0, Mathf.Min(level - 1 - gifts, 4)), line.Count(u => u.type == Unit.Type.BallGif));
             Unit[] bricks = line.Where(u => u.type == Unit.Type.Brick).ToArray();
             if (level <= 3)
                 Assert.InRange(bricks.Length, 1, 3);
