@@ -97,7 +97,7 @@ public class BallCtr : MonoBehaviour
     {
         Transform ball = listBall[index].transform;
         Vector2 velocity = listVelocity[index];
-        float wall = MainObjControl.Instant.camCtr.screenWidth - radius;
+        float wall = MainObjControl.Instance.camCtr.screenWidth - radius;
         int steps = (int)(speed * Time.deltaTime / radius) + 1;
 
         for (int s = 0; s < steps; s++)
@@ -137,7 +137,7 @@ public class BallCtr : MonoBehaviour
     /// </summary>
     private bool HitMap(Vector2 pos, ref Vector2 velocity)
     {
-        Grid grid = MainObjControl.Instant.grid;
+        Grid grid = MainObjControl.Instance.grid;
         Vector2 half = grid.brickScale * 0.5f;
         bool flipX = false;
         bool flipY = false;
@@ -173,14 +173,14 @@ public class BallCtr : MonoBehaviour
                 {
                     grid.map[i, j] = null;
                     unit.gameObject.SetActive(false);
-                    MainObjControl.Instant.gifCtr.SetBall(unit.gameObject);
+                    MainObjControl.Instance.gifCtr.SetBall(unit.gameObject);
                     grid.sizeBallGif--;
                     sizeBall++;
                 }
                 else
                 {
                     grid.map[i, j] = null;
-                    MainObjControl.Instant.gifCtr.EffectStar(unit.gameObject);
+                    MainObjControl.Instance.gifCtr.EffectStar(unit.gameObject);
                     MainCanvas.Main.inGameScript.starInt++;
                     MainCanvas.Main.inGameScript.SetStarText();
                 }
@@ -218,7 +218,7 @@ public class BallCtr : MonoBehaviour
                 GetBall(i).transform.position = ballMainPos;
             }
             MainState.stateIngame = MainState.StateIngame.Free;
-            MainObjControl.Instant.grid.NewLevel(sizeBall);
+            MainObjControl.Instance.grid.NewLevel(sizeBall);
         }
     }
 }

@@ -105,7 +105,7 @@ public class Drag : MonoBehaviour
                         MainState.stateIngame = MainState.StateIngame.Runing;
                         HideFinger();
                         MainCanvas.Main.inGameScript.DisableTutorial();
-                        MainObjControl.Instant.ballCtr.Go(-(secondPressPos - firstPressPos).normalized);
+                        MainObjControl.Instance.ballCtr.Go(-(secondPressPos - firstPressPos).normalized);
 
                         // Clearing startTouch makes later Moved or Ended phases of this touch
                         // return 0 until a new Began.
@@ -173,7 +173,7 @@ public class Drag : MonoBehaviour
 
     private void Show(Vector2 direct, float lenght)
     {
-        Vector2 sourcePos = MainObjControl.Instant.ballCtr.GetBallMainPos;
+        Vector2 sourcePos = MainObjControl.Instance.ballCtr.GetBallMainPos;
 
         arrow.position = sourcePos + (-direct * arrowDistance);
 

@@ -40,7 +40,7 @@ public class Grid : MonoBehaviour
 
     private void CreatMap()
     {
-        screenWidth = MainObjControl.Instant.camCtr.screenWidth * 2f;
+        screenWidth = MainObjControl.Instance.camCtr.screenWidth * 2f;
 
         float numberScreenWidth = 0.965f;
         float numberBrickEachRow = 7f;
@@ -173,7 +173,7 @@ public class Grid : MonoBehaviour
             }
             else if (arrayLine[i] == 2)
             {
-                GameObject ball = MainObjControl.Instant.gifCtr.GetBall();
+                GameObject ball = MainObjControl.Instance.gifCtr.GetBall();
                 ball.transform.position = listPos[row - 1, i];
                 Unit unit = ball.GetComponent<Unit>();
                 map[row - 1, i] = unit;
@@ -183,7 +183,7 @@ public class Grid : MonoBehaviour
             }
             else if (arrayLine[i] == 3)
             {
-                GameObject star = MainObjControl.Instant.gifCtr.GetStar();
+                GameObject star = MainObjControl.Instance.gifCtr.GetStar();
                 star.transform.position = listPos[row - 1, i];
                 Unit unit = star.GetComponent<Unit>();
                 map[row - 1, i] = unit;
@@ -334,14 +334,14 @@ public class Grid : MonoBehaviour
                 if (map[0, i].type == Unit.Type.BallGif)
                 {
                     map[0, i].gameObject.SetActive(false);
-                    MainObjControl.Instant.gifCtr.SetBall(map[0, i].gameObject);
+                    MainObjControl.Instance.gifCtr.SetBall(map[0, i].gameObject);
                     map[0, i] = null;
                     sizeBallGif--;
                 }
                 else if (map[0, i].type == Unit.Type.StarGif)
                 {
                     map[0, i].gameObject.SetActive(false);
-                    MainObjControl.Instant.gifCtr.SetStar(map[0, i].gameObject);
+                    MainObjControl.Instance.gifCtr.SetStar(map[0, i].gameObject);
                     map[0, i] = null;
                 }
                 else
@@ -410,13 +410,13 @@ public class Grid : MonoBehaviour
                     if (map[i, j].type == Unit.Type.BallGif)
                     {
                         map[i, j].gameObject.SetActive(false);
-                        MainObjControl.Instant.gifCtr.SetBall(map[i, j].gameObject);
+                        MainObjControl.Instance.gifCtr.SetBall(map[i, j].gameObject);
                         sizeBallGif--;
                     }
                     else if (map[i, j].type == Unit.Type.StarGif)
                     {
                         map[i, j].gameObject.SetActive(false);
-                        MainObjControl.Instant.gifCtr.SetStar(map[i, j].gameObject);
+                        MainObjControl.Instance.gifCtr.SetStar(map[i, j].gameObject);
                     }
                     else
                     {
@@ -463,11 +463,11 @@ public class Grid : MonoBehaviour
                     map[i, j].gameObject.SetActive(false);
                     if (map[i, j].type == Unit.Type.BallGif)
                     {
-                        MainObjControl.Instant.gifCtr.SetBall(map[i, j].gameObject);
+                        MainObjControl.Instance.gifCtr.SetBall(map[i, j].gameObject);
                     }
                     else if (map[i, j].type == Unit.Type.StarGif)
                     {
-                        MainObjControl.Instant.gifCtr.SetStar(map[i, j].gameObject);
+                        MainObjControl.Instance.gifCtr.SetStar(map[i, j].gameObject);
                     }
                     else
                     {

@@ -61,6 +61,6 @@ public class InGameScript : MonoBehaviour {
 
 	void Continue() {
 		MainCanvas.Main.faderScript.FadeOutPanel (continueGroup);
-		MainObjControl.Instant.grid.PlayAgain ();
+		MainObjControl.Instance.grid.PlayAgain ();
 	}
 }

@@ -12,14 +12,14 @@ public class LostScript : MonoBehaviour {
 	public void Replay() {
 		MainAudio.Main.PlaySound (TypeAudio.Click);
 		AdsController.Instance.ShowInterstitial (0);
-		MainObjControl.Instant.ballCtr.Reset ();
+		MainObjControl.Instance.ballCtr.Reset ();
 		// The grid and canvas are reset in middleReplay, which the fader calls back.
 		MainCanvas.Main.faderScript.Fade (middleReplay);
 	}
 
 	void middleReplay() {
-		MainObjControl.Instant.grid.Reset ();
+		MainObjControl.Instance.grid.Reset ();
 		MainCanvas.Main.Reset (true);
-		MainObjControl.Instant.drag.ResetTouch ();
+		MainObjControl.Instance.drag.ResetTouch ();
 	}
 }

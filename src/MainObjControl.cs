@@ -12,12 +12,12 @@ public class MainObjControl : MonoBehaviour {
 
 	void Awake()
 	{
-		// Instant returns the last instance to wake, and null before any has.
+		// Instance returns the last instance to wake, and null before any has.
 		main = this;
 		Application.targetFrameRate = 60;
 	}
 	
-	public static MainObjControl Instant
+	public static MainObjControl Instance
 	{
 		get { return main; }
 	}

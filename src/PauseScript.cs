@@ -12,7 +12,7 @@ public class PauseScript : MonoBehaviour {
 		MainState.state = MainState.State.Pause;
 		MainAudio.Main.PlaySound (TypeAudio.Click);
 		// Drops any touch in progress so a drag does not carry across the pause.
-		MainObjControl.Instant.drag.ResetTouch();
+		MainObjControl.Instance.drag.ResetTouch();
 		MainCanvas.Main.faderScript.FadeInPanel(group);
 		Time.timeScale=0;
 	}
@@ -23,7 +23,7 @@ public class PauseScript : MonoBehaviour {
 		MainAudio.Main.PlaySound (TypeAudio.Click);
         AdsController.Instance.ShowInterstitial(0);
         MainCanvas.Main.faderScript.FadeOutPanel(group);
-        MainObjControl.Instant.drag.ResetTouch();
+        MainObjControl.Instance.drag.ResetTouch();
         Time.timeScale=1;
 	}
 
@@ -33,15 +33,15 @@ public class PauseScript : MonoBehaviour {
 		// home.
 		Time.timeScale = 1;
         AdsController.Instance.ShowInterstitial(0);
-		MainObjControl.Instant.ballCtr.Reset ();
+		MainObjControl.Instance.ballCtr.Reset ();
 		// The grid and canvas are reset in middleHome, which the fader calls back.
 		MainCanvas.Main.faderScript.Fade (middleHome);
 	}
 
 	void middleHome() {
-		MainObjControl.Instant.grid.Reset ();
+		MainObjControl.Instance.grid.Reset ();
 		MainCanvas.Main.Reset (false);
-		MainObjControl.Instant.drag.ResetTouch();
+		MainObjControl.Instance.drag.ResetTouch();
 	}
 
 	public void SetActive(bool isActive) {

@@ -68,7 +68,7 @@ public class StartGameScript : MonoBehaviour
 
     void StartMove()
     {
-        MainObjControl.Instant.grid.NewLevel(1);
+        MainObjControl.Instance.grid.NewLevel(1);
     }
 
     // Update is called once per frame

@@ -27,8 +27,8 @@ public class Unit : MonoBehaviour
 
     void Awake()
     {
-        // Needs MainObjControl.Instant set up before any Unit wakes.
-        grid = MainObjControl.Instant.grid;
+        // Needs MainObjControl.Instance set up before any Unit wakes.
+        grid = MainObjControl.Instance.grid;
         spriteRender = GetComponent<SpriteRenderer>();
     }
 
@@ -78,7 +78,7 @@ public class Unit : MonoBehaviour
         // current cell.
         grid.map[row, col] = null;
 
-        MainObjControl.Instant.boomCtr.ShowBoom(transform.position, spriteRender.color);
+        MainObjControl.Instance.boomCtr.ShowBoom(transform.position, spriteRender.color);
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class Unit : MonoBehaviour
         gameObject.SetActive(false);
         grid.SetBrick(this);
 
-        MainObjControl.Instant.boomCtr.ShowBoom(transform.position, spriteRender.color);
+        MainObjControl.Instance.boomCtr.ShowBoom(transform.position, spriteRender.color);
     }
 
     public void SetPoint(int newPoint, bool typeColor)
