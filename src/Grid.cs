@@ -136,9 +136,7 @@ public class Grid : MonoBehaviour
 
         float doubleBrick = DoubleWithLevel();
 
-        int maxDouble;
-
-        maxDouble = DoubleMaxWithLevel();
+        int maxDouble = DoubleMaxWithLevel();
 
 
         for (int i = col - 1; i >= 0; i--)
@@ -221,12 +219,7 @@ public class Grid : MonoBehaviour
                 }
                 else
                 {
-
-                    float random;
-
-                    random = RandWithLevel();
-
-                    if (UnityEngine.Random.value > random)
+                    if (UnityEngine.Random.value > RandWithLevel())
                     {
                         if (UnityEngine.Random.value > 0.92f && numberStar <= 2 && level > 1)
                         {
