@@ -234,7 +234,7 @@ public class Drag : MonoBehaviour
         else
         {
             
-            finger.transform.position = new Vector2(0, -20);
+            finger.transform.position = posHide;
         }
 
         line.SetPosition(0, new Vector3(worldPos1.x, worldPos1.y, -1));
