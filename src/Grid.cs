@@ -367,12 +367,12 @@ public class Grid : MonoBehaviour
         // stars or a rewarded ad is ready.
         if (replayCount < 1)
         {
-            bool iStar = MainCanvas.Main.inGameScript.starInt >= level;
+            bool enoughStars = MainCanvas.Main.inGameScript.starInt >= level;
             bool video = AdsController.Instance.IsRewardedAdReady();
 
-            if (iStar || video)
+            if (enoughStars || video)
             {
-                MainCanvas.Main.inGameScript.AskContinue(video, iStar, level);
+                MainCanvas.Main.inGameScript.AskContinue(video, enoughStars, level);
             }
             else
             {

@@ -35,10 +35,10 @@ public class InGameScript : MonoBehaviour {
 	/// <summary>
 	/// The star offer costs level stars; the video offer shows a rewarded ad.
 	/// </summary>
-	public void AskContinue(bool video, bool iStar, int level) {
+	public void AskContinue(bool video, bool enoughStars, int level) {
 		cost = level;
 		costText.text = level.ToString ();
-		starButton.SetActive (iStar);
+		starButton.SetActive (enoughStars);
 		videoButton.SetActive (video);
 		MainCanvas.Main.faderScript.FadeInPanel (continueGroup);
 	}
